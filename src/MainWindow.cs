@@ -70,8 +70,8 @@ namespace PeekFolder
 			m_iconFolder = new Icon(myAssembly.GetManifestResourceStream("PeekFolder.Folder.ico"));
 			// If the command line contains '|', the text after the first '|' (up to any next '|')
 			// is taken as the folder. If that is not an existing directory, the message is shown
-			// and no folder is loaded, leaving the list empty.
-			if(Environment.CommandLine != ""){
+			// and the default folder is loaded instead.
+			if(Environment.GetCommandLineArgs().Length > 1){
 				string reqPath = Environment.CommandLine;
 				if(reqPath.IndexOf("|") != -1 ){
 				   reqPath = reqPath.Split(new Char[]{'|'})[1];
@@ -80,7 +80,6 @@ namespace PeekFolder
 					path = reqPath;
 				}else{
 					MessageBox.Show("フォルダが見つかりません!");
-					return;
 				}
 			}
 			LoadFolder(path);
