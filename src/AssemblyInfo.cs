@@ -1,5 +1,4 @@
 using System.Reflection;
 
 [assembly: AssemblyTitle("PeekFolder")]
-[assembly: AssemblyProduct("PeekFolder")]
 [assembly: AssemblyVersion("1.0.0.0")]
