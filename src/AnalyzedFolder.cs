@@ -142,14 +142,14 @@ namespace PeekFolder
 					}
 					foreach(object file in m_files)
 					{
-						size += ((FileInfo) file).Length;
+						size += GetFileLength((FileInfo) file);
 					}
 					return size;
 				}
 				catch
 				{
-					// Any failure, such as a file missing when Length is read, makes the whole
-					// total zero, not a partial sum.
+					// A file that can no longer be read counts as 0 (GetFileLength); any other
+					// failure makes the whole total zero, not a partial sum.
 					return 0;
 				}
 			}
@@ -178,6 +178,21 @@ namespace PeekFolder
 				{
 					return 0;
 				}
+			}
+		}
+		/// <summary>
+		/// GetFileLength returns the size of file in byte, or 0 when it can no longer be read,
+		/// e.g. it was deleted after the scan listed it.
+		/// </summary>
+		public static Int64 GetFileLength(FileInfo file)
+		{
+			try
+			{
+				return file.Length;
+			}
+			catch
+			{
+				return 0;
 			}
 		}
 		/// <summary>

@@ -21,14 +21,14 @@ namespace PeekFolder
 			}
 
 			if(x is AnalyzedFolder && y is FileInfo){
-				return (-1) * ((AnalyzedFolder)x).Size.CompareTo(((FileInfo)y).Length);
+				return (-1) * ((AnalyzedFolder)x).Size.CompareTo(AnalyzedFolder.GetFileLength((FileInfo)y));
 			}
 
 			if(x is FileInfo && y is AnalyzedFolder){
-				return (-1) * ((FileInfo)x).Length.CompareTo(((AnalyzedFolder)y).Size);
+				return (-1) * AnalyzedFolder.GetFileLength((FileInfo)x).CompareTo(((AnalyzedFolder)y).Size);
 			}
 
-			return (-1) * ((FileInfo)x).Length.CompareTo(((FileInfo)y).Length);
+			return (-1) * AnalyzedFolder.GetFileLength((FileInfo)x).CompareTo(AnalyzedFolder.GetFileLength((FileInfo)y));
 		}
 	}
 }

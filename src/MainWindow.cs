@@ -293,17 +293,17 @@ namespace PeekFolder
 			AnalyzedFolder minFolder = null;
 
 			foreach(FileInfo curFile in cur.Files){
-				sumFile += curFile.Length;
+				sumFile += AnalyzedFolder.GetFileLength(curFile);
 				if(maxFile == null){
 					maxFile = curFile;
 				}else
-					if(curFile.Length > maxFile.Length){
+					if(AnalyzedFolder.GetFileLength(curFile) > AnalyzedFolder.GetFileLength(maxFile)){
 						maxFile = curFile;
 					}
 				if(minFile == null){
 					minFile = curFile;
 				}else 
-					if(curFile.Length < minFile.Length){
+					if(AnalyzedFolder.GetFileLength(curFile) < AnalyzedFolder.GetFileLength(minFile)){
 					minFile = curFile;
 				}
 			}
@@ -457,7 +457,7 @@ namespace PeekFolder
 		private void AbortWork()
 		{
 			// Stop only sets a flag, which the worker checks between entries. Join then waits for
-			// the worker to finish, including its EndLoad call.
+			// the worker to finish; the EndLoad it posts is dropped once LoadFolder starts another.
 			if(m_worker != null){
 				m_workerObject.Stop();
 				m_worker.Join();
@@ -467,10 +467,15 @@ namespace PeekFolder
 		/// <summary>
 		/// Runs from the worker's finally, whether the scan finished or was stopped, and again on
 		/// exit. Clearing m_worker keeps a later AbortWork from stopping or joining a finished
-		/// thread.
+		/// thread. The worker's call is posted to the UI thread, which owns the timers and controls.
 		/// </summary>
 		public void EndLoad()
 		{
+			if(InvokeRequired){
+				Thread worker = Thread.CurrentThread;
+				BeginInvoke(new MethodInvoker(delegate{ if(m_worker == worker){ EndLoad(); } }));
+				return;
+			}
 			lock (this)
 			{
 				m_animation.Working = false;
@@ -544,7 +549,7 @@ namespace PeekFolder
 				size = ((AnalyzedFolder)item).Size;
 				name = ((AnalyzedFolder)item).Name;
 			}else{
-				size = ((FileInfo)item).Length;
+				size = AnalyzedFolder.GetFileLength((FileInfo)item);
 				name = ((FileInfo)item).Name;
 			}
 
@@ -595,7 +600,7 @@ namespace PeekFolder
 					barForeground = Color.DarkGray;
 				}
 			}else{
-				size = ((FileInfo)item).Length;
+				size = AnalyzedFolder.GetFileLength((FileInfo)item);
 				name = ((FileInfo)item).Name;
 			}
 
@@ -618,13 +623,16 @@ namespace PeekFolder
 			// outline: ratio 0.5 gives 30 px starting 30 px in.
 			barInline.Width = (int)(barInline.Width * ratio);
 			barInline.X = barInline.X + (barOutline.Width - barInline.Width);
-			e.Graphics.FillRectangle(new SolidBrush(barBackground), barInline);
-			e.Graphics.DrawRectangle(new Pen(barForeground), barOutline);
+			SolidBrush barBrush = new SolidBrush(barBackground);
+			Pen barPen = new Pen(barForeground);
+			SolidBrush textBrush = new SolidBrush(colorForeground);
+			e.Graphics.FillRectangle(barBrush, barInline);
+			e.Graphics.DrawRectangle(barPen, barOutline);
 
 			string sizeStr = AnalyzedFolder.GetFileSizeString(size) + " ";
 			// The size column uses the widest measured size text, so the names of all rows start
 			// at the same x.
-			e.Graphics.DrawString(sizeStr, font, new SolidBrush(colorForeground), new RectangleF(barOutline.Right + 5, barOutline.Top, m_largestSizeWidth, e.Bounds.Height - 10));
+			e.Graphics.DrawString(sizeStr, font, textBrush, new RectangleF(barOutline.Right + 5, barOutline.Top, m_largestSizeWidth, e.Bounds.Height - 10));
 
 			StringFormat options = new StringFormat(StringFormatFlags.FitBlackBox | StringFormatFlags.NoWrap);
 			options.Trimming = StringTrimming.EllipsisPath;
@@ -635,7 +643,12 @@ namespace PeekFolder
 			// The name takes the remaining row width minus a 5 px margin and is shortened with a
 			// path ellipsis.
 			nameRect.Width = e.Bounds.Width - (nameRect.Left + 5);
-			e.Graphics.DrawString(name, font, new SolidBrush(colorForeground), nameRect, options);
+			e.Graphics.DrawString(name, font, textBrush, nameRect, options);
+			barBrush.Dispose();
+			barPen.Dispose();
+			textBrush.Dispose();
+			font.Dispose();
+			options.Dispose();
 		}
 
 		private void Tick(object sender, EventArgs e)

@@ -67,6 +67,8 @@ namespace PeekFolder
 				}
 			}catch(UnauthorizedAccessException){
 				// アクセスできないフォルダの中身 //
+			}catch(DirectoryNotFoundException){
+				// 探索中に消えたフォルダ //
 			}
 
 			m_ui.SetFolderAnalyzed(path);

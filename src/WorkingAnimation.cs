@@ -79,15 +79,18 @@ namespace PeekFolder
 					if(alpha > 255){
 						alpha = 255;
 					}
-				g.FillEllipse(new SolidBrush(Color.Yellow), region);
-				g.FillEllipse(new SolidBrush(Color.FromArgb(alpha, Color.Red)), region);
+				g.FillEllipse(Brushes.Yellow, region);
+				SolidBrush red = new SolidBrush(Color.FromArgb(alpha, Color.Red));
+				g.FillEllipse(red, region);
+				red.Dispose();
 			}else{
-				g.FillEllipse(new SolidBrush(Color.LightGreen), region);
+				g.FillEllipse(Brushes.LightGreen, region);
 			}
 			
 			g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 			Pen p = new Pen(System.Drawing.SystemColors.ControlText, 2.0f);
 			g.DrawEllipse(p, region);
+			p.Dispose();
 		}
 	}
 }

@@ -186,25 +186,58 @@ namespace PeekFolder.Tests
 			StringAssert.Contains("Version " + typeof(PFWindow).Assembly.GetName().Version, shown);
 		}
 
-		[Test]
-		public void StopEndsTheScanPartWay()
+		/// <summary>
+		/// Starts a scan of the test folder whose worker blocks on the window's lock at its first
+		/// file, and stops it while it waits.
+		/// </summary>
+		private Thread StopScanAtFirstFile()
 		{
-			Thread worker;
-			// The worker blocks on the window's lock at its first file; Stop lands while it waits.
 			lock(m_window){
 				Call(m_window, typeof(PFWindow), "LoadFolder", m_root);
-				worker = (Thread)Get("m_worker");
+				Thread worker = (Thread)Get("m_worker");
 				while((worker.ThreadState & ThreadState.WaitSleepJoin) == 0){
 					Thread.Sleep(1);
 				}
 				((Populator)Get("m_workerObject")).Stop();
+				return worker;
 			}
-			worker.Join();
+		}
+
+		[Test]
+		public void StopEndsTheScanPartWay()
+		{
+			Thread ui = Thread.CurrentThread;
+			string offUiThread = "";
+			((ListBox)Get("m_lstPath")).MeasureItem += delegate {
+				if(Thread.CurrentThread != ui){
+					offUiThread = "list rebuilt by the worker";
+				}
+			};
+			StopScanAtFirstFile().Join();
 			AnalyzedFolder tree = (AnalyzedFolder)Get("m_folder");
 			Assert.AreEqual(1, tree.Files.Length + tree.Folders.Length);
 			Assert.IsFalse(tree.Analyzed);
+			// The worker's end is posted to the UI thread.
+			WaitForScan();
 			Assert.IsNull(Get("m_worker"));
 			Assert.IsTrue(((Button)Get("m_cmdSummary")).Enabled);
+			Assert.AreEqual("", offUiThread);
+
+			// Posted after a new scan has started, it leaves that scan running.
+			StopScanAtFirstFile().Join();
+			lock(m_window){
+				Call(m_window, typeof(PFWindow), "LoadFolder", m_root);
+				Application.DoEvents();
+				Assert.IsNotNull(Get("m_worker"));
+			}
+			WaitForScan();
+		}
+
+		[Test]
+		public void ScanPassesOverAFolderThatIsGone()
+		{
+			// As when a folder is deleted after its parent listed it.
+			Assert.DoesNotThrow(delegate { new Populator(m_window, Path.Combine(m_root, "gone")).Run(); });
 		}
 
 		[Test]
@@ -224,10 +257,10 @@ namespace PeekFolder.Tests
 			Assert.IsNull(root.GetFolder(m_root));
 			Assert.IsNull(sub.GetFolder(Path.Combine(m_root, "big.bin")));
 
-			// A file that cannot be read makes its folder's whole total zero, not a partial sum.
+			// A file that cannot be read counts as 0; the rest of its folder still counts.
 			sub.AddFile(Path.Combine(m_root, "missing"));
-			Assert.AreEqual(0, sub.Size);
-			Assert.AreEqual(3000, root.Size);
+			Assert.AreEqual(5100, sub.Size);
+			Assert.AreEqual(8100, root.Size);
 		}
 
 		[Test]
@@ -254,6 +287,7 @@ namespace PeekFolder.Tests
 			Assert.Less(comparer.Compare(folder, small), 0);
 			Assert.Greater(comparer.Compare(small, folder), 0);
 			Assert.Less(comparer.Compare(big, small), 0);
+			Assert.Greater(comparer.Compare(new FileInfo(Path.Combine(m_root, "missing")), small), 0);
 		}
 
 		[Test]
