@@ -113,7 +113,7 @@ namespace PeekFolder
 			this.m_pnlTop = new System.Windows.Forms.Panel();
 			this.m_cmdSummary = new System.Windows.Forms.Button();
 			this.m_cmdUp = new System.Windows.Forms.Button();
-			this.imageList1 = new System.Windows.Forms.ImageList(this.components);
+			this.m_imgUp = new System.Windows.Forms.ImageList(this.components);
 			this.m_picWorking = new System.Windows.Forms.PictureBox();
 			this.m_cmdBrowse = new System.Windows.Forms.Button();
 			this.m_lblPath = new PathLabel.PathLabel();
@@ -121,8 +121,8 @@ namespace PeekFolder
 			this.m_lstPath = new System.Windows.Forms.ListBox();
 			this.m_tmrWorking = new System.Windows.Forms.Timer(this.components);
 			this.m_tmrAnimator = new System.Windows.Forms.Timer(this.components);
-			this.contextMenu1 = new System.Windows.Forms.ContextMenu();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.m_mnuFolder = new System.Windows.Forms.ContextMenu();
+			this.m_mnuOpen = new System.Windows.Forms.MenuItem();
 			this.m_pnlTop.SuspendLayout();
 			this.m_pnlContent.SuspendLayout();
 			this.SuspendLayout();
@@ -149,25 +149,25 @@ namespace PeekFolder
 			this.m_cmdSummary.Name = "m_cmdSummary";
 			this.m_cmdSummary.TabIndex = 2;
 			this.m_cmdSummary.Text = "&Summary";
-			this.m_cmdSummary.Click += new System.EventHandler(this.m_cmdDetail_Click);
+			this.m_cmdSummary.Click += new System.EventHandler(this.m_cmdSummary_Click);
 			// 
 			// m_cmdUp
 			// 
 			this.m_cmdUp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
 			this.m_cmdUp.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
 			this.m_cmdUp.ImageIndex = 0;
-			this.m_cmdUp.ImageList = this.imageList1;
+			this.m_cmdUp.ImageList = this.m_imgUp;
 			this.m_cmdUp.Location = new System.Drawing.Point(144, 32);
 			this.m_cmdUp.Name = "m_cmdUp";
 			this.m_cmdUp.Size = new System.Drawing.Size(32, 23);
 			this.m_cmdUp.TabIndex = 3;
 			this.m_cmdUp.Click += new System.EventHandler(this.UpOneLevel);
 			// 
-			// imageList1
+			// m_imgUp
 			// 
-			this.imageList1.ImageSize = new System.Drawing.Size(16, 16);
-			this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
-			this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
+			this.m_imgUp.ImageSize = new System.Drawing.Size(16, 16);
+			this.m_imgUp.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("m_imgUp.ImageStream")));
+			this.m_imgUp.TransparentColor = System.Drawing.Color.Transparent;
 			// 
 			// m_picWorking
 			// 
@@ -237,16 +237,16 @@ namespace PeekFolder
 			// 
 			this.m_tmrAnimator.Tick += new System.EventHandler(this.Animate);
 			// 
-			// contextMenu1
+			// m_mnuFolder
 			// 
-			this.contextMenu1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																						 this.menuItem1});
+			this.m_mnuFolder.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																						 this.m_mnuOpen});
 			// 
-			// menuItem1
+			// m_mnuOpen
 			// 
-			this.menuItem1.Index = 0;
-			this.menuItem1.Text = "開く";
-			this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
+			this.m_mnuOpen.Index = 0;
+			this.m_mnuOpen.Text = "開く";
+			this.m_mnuOpen.Click += new System.EventHandler(this.m_mnuOpen_Click);
 			// 
 			// PFWindow
 			// 
@@ -755,7 +755,7 @@ namespace PeekFolder
 			m_lstPath.Refresh();
 		}
 
-		private void m_cmdDetail_Click(object sender, EventArgs e)
+		private void m_cmdSummary_Click(object sender, EventArgs e)
 		{
 			DetailForm frmD = new DetailForm();
 			SetSummary(frmD);
@@ -764,7 +764,7 @@ namespace PeekFolder
 
 		private SystemMenu m_SystemMenu;
 
-		private void menuItem1_Click(object sender, System.EventArgs e)
+		private void m_mnuOpen_Click(object sender, System.EventArgs e)
 		{
 			// The menu is attached only when the right-clicked row is a folder (see MouseDown), so
 			// the selected item is a folder here.
@@ -778,7 +778,7 @@ namespace PeekFolder
 			if(e.Button == System.Windows.Forms.MouseButtons.Right){
 				if(m_lstPath.IndexFromPoint(e.X, e.Y) != ListBox.NoMatches && m_lstPath.Items[m_lstPath.IndexFromPoint(e.X, e.Y)] is AnalyzedFolder){
 					m_lstPath.SelectedIndex = m_lstPath.IndexFromPoint(e.X, e.Y);
-					m_lstPath.ContextMenu = contextMenu1;
+					m_lstPath.ContextMenu = m_mnuFolder;
 				}else{
 					m_lstPath.ContextMenu = null;
 				}
@@ -786,9 +786,9 @@ namespace PeekFolder
 		}
 
 		private Button m_cmdSummary;
-		private ImageList imageList1;
-		private ContextMenu contextMenu1;
-		private MenuItem menuItem1;
+		private ImageList m_imgUp;
+		private ContextMenu m_mnuFolder;
+		private MenuItem m_mnuOpen;
 		private Populator m_workerObject;
 	}
 
