@@ -22,9 +22,9 @@ namespace PeekFolder
 		const int m_AboutID = 256;
 
 		protected override void WndProc(ref System.Windows.Forms.Message msg){
-			// 0x0112 is WM_SYSCOMMAND. Only the About ID is handled here; every message still
-			// reaches base.WndProc, so move, size and close keep working.
-			if( msg.Msg == 0x0112 ){
+			// Only the About ID is handled here; every message still reaches base.WndProc, so
+			// move, size and close keep working.
+			if( msg.Msg == (int)WindowMessages.wmSysCommand ){
 				if(msg.WParam.ToInt32() == m_AboutID){
 					Form frm = new VersionInfo();
 					frm.ShowDialog();

@@ -180,7 +180,7 @@ namespace PeekFolder.Tests
 				}
 			};
 			closer.Start();
-			Call(m_window, typeof(PFWindow), "WndProc", Message.Create(m_window.Handle, 0x112, new IntPtr(256), IntPtr.Zero));
+			Call(m_window, typeof(PFWindow), "WndProc", Message.Create(m_window.Handle, (int)WindowMessages.wmSysCommand, new IntPtr(256), IntPtr.Zero));
 			closer.Stop();
 			StringAssert.Contains("PeekFolder\n", shown);
 			StringAssert.Contains("Version " + typeof(PFWindow).Assembly.GetName().Version, shown);
