@@ -134,15 +134,15 @@ namespace PeekFolder
 				try
 				{
 					long size = 0;
-					foreach(object folder in m_folders)
+					foreach(AnalyzedFolder folder in m_folders)
 					{
 						// Recursive total over all subfolders, so Size walks the whole subtree
 						// each time it is read.
-						size += ((AnalyzedFolder)folder).Size;
+						size += folder.Size;
 					}
-					foreach(object file in m_files)
+					foreach(FileInfo file in m_files)
 					{
-						size += GetFileLength((FileInfo) file);
+						size += GetFileLength(file);
 					}
 					return size;
 				}
@@ -168,9 +168,9 @@ namespace PeekFolder
 					// Counts direct files and folders here, then adds every subfolder's own count,
 					// e.g. 2 files, 1 folder holding 3 files gives 6.
 					int size = m_files.Count + m_folders.Count;
-					foreach(object folder in m_folders)
+					foreach(AnalyzedFolder folder in m_folders)
 					{
-						size += ((AnalyzedFolder)folder).TotalObjects;
+						size += folder.TotalObjects;
 					}
 					return size;
 				}

@@ -26,8 +26,7 @@ namespace PeekFolder
 			// move, size and close keep working.
 			if( msg.Msg == (int)WindowMessages.wmSysCommand ){
 				if(msg.WParam.ToInt32() == m_AboutID){
-					Form frm = new VersionInfo();
-					frm.ShowDialog();
+					new VersionInfo().ShowDialog();
 				}
 			}
 			base.WndProc(ref msg);
@@ -46,7 +45,7 @@ namespace PeekFolder
 		private System.ComponentModel.IContainer components;
    
 		/// <summary>
-		/// Constructs a new PeekWindow.
+		/// Constructs a new PFWindow.
 		/// </summary>
 		public PFWindow()
 		{
@@ -64,10 +63,9 @@ namespace PeekFolder
 			
 			string path = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-			System.Reflection.Assembly myAssembly=System.Reflection.Assembly.GetExecutingAssembly();
 			// Loaded before any folder is listed, because DrawListItem draws this icon for every
 			// folder row.
-			m_iconFolder = new Icon(myAssembly.GetManifestResourceStream("PeekFolder.Folder.ico"));
+			m_iconFolder = new Icon(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("PeekFolder.Folder.ico"));
 			// If the command line contains '|', the text after the first '|' (up to any next '|')
 			// is taken as the folder. If that is not an existing directory, the message is shown
 			// and the default folder is loaded instead.
@@ -331,11 +329,11 @@ namespace PeekFolder
 			// 0 instead of dividing by zero.
 			if(maxFile != null){
 				// Float division, then truncation: 10 bytes over 3 files gives 3.
-				fileAvrg = (long)((float)sumFile / (float)fileCnt);
+				fileAvrg = (long)((float)sumFile / fileCnt);
 			}
 
 			if(maxFolder != null){
-				folderAvrg = (long)((float)sumFolder / (float)folderCnt);
+				folderAvrg = (long)((float)sumFolder / folderCnt);
 			}
 
 			frmD.FolderPath = cur.Path;
@@ -582,7 +580,7 @@ namespace PeekFolder
 				return;
 			}
 
-			// The default drawing mechanism for list boxes // of C# cannot draw well, so we must code in raw GDI+.
+			// The default drawing mechanism for list boxes of C# cannot draw well, so we must code in raw GDI+.
 			object item = m_lstPath.Items[e.Index];
 			Font font = e.Font;
 			Color colorForeground = e.ForeColor;
@@ -793,7 +791,7 @@ namespace PeekFolder
 	}
 
 	/// <summary>
-	/// Exception that is thrown when a ShellUI// window does not have a system menu.
+	/// Exception that is thrown when a ShellUI window does not have a system menu.
 	/// </summary>
 	public class NoSystemMenuException : Exception
 	{

@@ -72,7 +72,7 @@ namespace PeekFolder
 			if(m_working){
 				// Red is laid over yellow with alpha growing with the frame: frame 5 of 10 gives
 				// 127. The clamp keeps alpha within 0 to 255.
-				int alpha = (int)(255.0 * ((float)m_curFrame/(float)m_frames));
+				int alpha = (int)(255.0 * ((float)m_curFrame/m_frames));
 				if(alpha < 0){
 					alpha = 0;
 				}else
